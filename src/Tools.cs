@@ -221,12 +221,10 @@ namespace TSQL2PLSQL
 
             Microsoft.Win32.RegistryKey rkParent = Microsoft.Win32.Registry.CurrentUser;
 
-            // This writes under a different subkey than the reader methods, so a value stored here
-            // is not returned by ReadRegistryIntValue.
-            Microsoft.Win32.RegistryKey rk = rkParent.OpenSubKey("Software\\TSQL2PLSQL", true);
+            Microsoft.Win32.RegistryKey rk = rkParent.OpenSubKey("Software\\BelveTec", true);
             if (rk == null)
             {
-                rk = rkParent.CreateSubKey("Software\\TSQL2PLSQL");
+                rk = rkParent.CreateSubKey("Software\\BelveTec");
             }
 
             if (rk != null)
