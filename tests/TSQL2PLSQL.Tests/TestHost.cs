@@ -12,12 +12,13 @@ using Xunit;
 namespace TSQL2PLSQL.Tests
 {
     /// <summary>
-    /// Shared test plumbing: the conversion server stand-in on a free loopback port, temporary
+    /// Shared test plumbing: the conversion server and SQL Server stand-ins on free loopback ports, temporary
     /// folders, control look-up and a message pump.
     /// </summary>
     static class TestHost
     {
         private static string m_StubUrl;
+        private static int m_SamplePort;
 
         public static string StubUrl
         {
@@ -31,6 +32,26 @@ namespace TSQL2PLSQL.Tests
                     m_StubUrl = url;
                 }
                 return m_StubUrl;
+            }
+        }
+
+        /// <summary>The SQL Server stand-in, started on a free loopback port with a catalogue file.</summary>
+        public static int StartSqlServer(string catalogue)
+        {
+            int port = FreePort();
+            new Thread(() => SqlServer.Program.Main(new[] { catalogue, port.ToString() })) { IsBackground = true }.Start();
+            PumpUntil(() => Listening("http://127.0.0.1:" + port + "/"));
+            return port;
+        }
+
+        /// <summary>The stand-in serving the sample catalogue that ships with it.</summary>
+        public static int SampleSqlServerPort
+        {
+            get
+            {
+                if (m_SamplePort == 0)
+                    m_SamplePort = StartSqlServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "catalogue.json"));
+                return m_SamplePort;
             }
         }
 
