@@ -274,16 +274,16 @@ namespace SqlServer
 
         private void Send(byte[] payload)
         {
-            int max = m_iPacketSize - 8;
-            for (int offset = 0; offset < payload.Length || offset == 0; offset += max)
+            int offset = 0;
+            do
             {
-                int length = Math.Min(max, payload.Length - offset);
+                int length = Math.Min(m_iPacketSize - 8, payload.Length - offset);
                 bool last = offset + length >= payload.Length;
                 byte[] header = { 0x04, (byte)(last ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0x34, ++m_iPacketId, 0 };
                 m_Stream.Write(header, 0, 8);
                 m_Stream.Write(payload, offset, length);
-                if (last) break;
-            }
+                offset += length;
+            } while (offset < payload.Length);
         }
 
         private static byte[] PreLoginAnswer()
