@@ -160,6 +160,11 @@ namespace TSQL2PLSQL
             SaveFormValues();
             string sFloder = ConfigHelper.Config.ScriptImportFloder;
             string sExt = ConfigHelper.Config.ScriptImportFileExt.Replace("*.", "");
+            if (string.IsNullOrWhiteSpace(sFloder))
+            {
+                ShowLog(Color.Blue, "导入文件夹 不能为空！");
+                return;
+            }
             if (!Directory.Exists(sFloder))
                 Directory.CreateDirectory(sFloder);
 

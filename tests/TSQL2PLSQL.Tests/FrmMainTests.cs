@@ -91,5 +91,18 @@ namespace TSQL2PLSQL.Tests
                 Assert.Contains("连接数据库的参数错误。", TestHost.Find<RichTextBox>(frm, "rtbLog").Text);
             }
         }
+
+        [Fact]
+        public void ExportWithoutImportFolderLogsItAndKeepsTheWindow()
+        {
+            TestHost.NewConfig();
+            using (FrmMain frm = new FrmMain())
+            {
+                frm.Show();
+                TestHost.Find<TextBox>(frm, "txtScriptImportFloder").Text = "  ";
+                TestHost.Find<Button>(frm, "btnExport").PerformClick();
+                Assert.Contains("导入文件夹 不能为空！", TestHost.Find<RichTextBox>(frm, "rtbLog").Text);
+            }
+        }
     }
 }
