@@ -212,9 +212,9 @@ namespace TSQL2PLSQL
             }
 
             int i;
-            // Numeric parameters are appended as raw text. String parameters are quoted after
-            // CheckParaBySQL. Example: PushParam("O'Neil"), PushParam(5, true) with proc "p" gives
-            // "exec p 'O''Neil', 5".
+            // Numeric parameters are appended as raw text. String parameters are passed as
+            // @p0, @p1... by their position. Example: PushParam("O'Neil"), PushParam(5, true) with
+            // proc "p" gives "exec p @p0, 5" with @p0 = "O'Neil".
             String sSQLCmd = "exec " + sProcName + " ";
             i = 0;
             foreach (PROC_PARA pp in m_ReqParams)
@@ -225,7 +225,7 @@ namespace TSQL2PLSQL
                 if (pp.bIsNumber == true)
                     sSQLCmd += pp.sParaValue;
                 else
-                    sSQLCmd += "'" + CheckParaBySQL(pp.sParaValue) + "'";
+                    sSQLCmd += "@p" + i;
 
                 i++;
             }
@@ -234,6 +234,9 @@ namespace TSQL2PLSQL
             m_iSqlErrorsClass = 0;
 
             SqlCommand com = new SqlCommand(sSQLCmd, con);
+            for (i = 0; i < m_ReqParams.Count; i++)
+                if (!m_ReqParams[i].bIsNumber)
+                    com.Parameters.AddWithValue("@p" + i, m_ReqParams[i].sParaValue);
             com.CommandType = CommandType.Text;
             com.CommandTimeout = m_iTimeOut;
 
@@ -308,7 +311,7 @@ namespace TSQL2PLSQL
                 return -11;
             }
 
-            String sSQLCmd = "exec " + sProcName + sProcPara;
+            String sSQLCmd = "exec " + sProcName + " " + sProcPara;
             SqlCommand com = new SqlCommand(CheckParaBySQL(sSQLCmd), con);
             com.CommandType = CommandType.Text;
             com.CommandTimeout = m_iTimeOut;
@@ -512,13 +515,16 @@ namespace TSQL2PLSQL
                 if (pp.bIsNumber == true)
                     sSQLCmd += pp.sParaValue;
                 else
-                    sSQLCmd += "'" + pp.sParaValue + "'";
+                    sSQLCmd += "@p" + i;
 
                 i++;
             }
 
             m_SqlErrors.Clear();
             SqlCommand com = new SqlCommand(CheckParaBySQL(sSQLCmd), con);
+            for (i = 0; i < m_ReqParams.Count; i++)
+                if (!m_ReqParams[i].bIsNumber)
+                    com.Parameters.AddWithValue("@p" + i, m_ReqParams[i].sParaValue);
             com.CommandType = CommandType.Text;
             com.CommandTimeout = m_iTimeOut;
             m_SqlErrors.Clear();
@@ -645,10 +651,15 @@ namespace TSQL2PLSQL
                     // 执行sql
                     try
                     {
-                        // Each statement is sent as its own command. A statement that raises only
-                        // low-severity messages does not throw here, because those arrive through
-                        // InfoMessage and do not set bHaveError.
+                        // Each statement is sent as its own command. User errors do not throw
+                        // here, because they arrive through InfoMessage, so the messages collected
+                        // so far are checked after each statement.
                         sqlCommand.ExecuteNonQuery();
+                        if (CheckInfoHaveError() != 0)
+                        {
+                            bHaveError = true;
+                            break;
+                        }
                     }
                     catch (SqlException e)
                     {
@@ -666,8 +677,10 @@ namespace TSQL2PLSQL
                     RollbackTransaction();
                 sqlCommand.Dispose();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                m_sLastErrorMsg = e.Message;
+                bHaveError = true;
                 RollbackTransaction();
             }
             return !bHaveError;
@@ -1420,8 +1433,9 @@ namespace TSQL2PLSQL
             bool bRet = true;
             // A transaction is opened and committed here only when none is already active. Inside
             // a caller's transaction, commit and rollback are left to the caller.
-            if (!m_bIsTransaction)
-                m_pTransaction = con.BeginTransaction();
+            bool bOwnTransaction = !m_bIsTransaction;
+            if (bOwnTransaction)
+                StartTransaction();
             try
             {
                 foreach (string sSQL in sSQLs)
@@ -1432,14 +1446,16 @@ namespace TSQL2PLSQL
                         break;
                 }
 
-                if (bRet && !m_bIsTransaction)
-                    m_pTransaction.Commit();
+                if (bRet && bOwnTransaction)
+                    CommitTransaction();
+                else if (bOwnTransaction)
+                    RollbackTransaction();
             }
             catch (Exception ex)
             {
                 m_sLastErrorMsg = ex.Message;
-                if (!m_bIsTransaction)
-                    m_pTransaction.Rollback();
+                if (bOwnTransaction)
+                    RollbackTransaction();
                 bRet = false;
             }
 
@@ -1613,12 +1629,13 @@ namespace TSQL2PLSQL
                 while (FetchResult() > 0)
                 {
                     string constraint = ReturnFieldValue(1);
-                    if (!constraint.Contains("PRIMARY KEY") && !constraint.Contains("UNIQUE"))
+                    // Only default constraints are read. Keys, CHECK constraints and the second
+                    // row of a foreign key, whose type is blank, are skipped.
+                    if (constraint.StartsWith("DEFAULT "))
                     {
                         String[] strs = constraint.Split(' ');
                         // Default constraints are described as "DEFAULT on column X", so the
-                        // fourth space-separated word is the column name. A description with fewer
-                        // than four words throws here.
+                        // fourth space-separated word is the column name.
                         string columnname = strs[3];
                         foreach (DataRow dr in dtTable.Rows)
                         {
@@ -1630,10 +1647,10 @@ namespace TSQL2PLSQL
                                 // below.
                                 string defValue = ReturnFieldValue(7);
                                 int pos = defValue.IndexOf("as");
-                                // When "as" is found after position 0, the text starting three
-                                // characters past it is kept. This drops "as" together with the
-                                // character that follows it.
-                                if (pos > 0)
+                                // A bound default's text, which does not start with "(", is kept
+                                // from three characters past "as". This drops "as" together with
+                                // the character that follows it.
+                                if (pos > 0 && !defValue.StartsWith("("))
                                     defValue = defValue.Substring(pos + 3);
                                 else
                                 {
@@ -1791,7 +1808,7 @@ namespace TSQL2PLSQL
                 bool bAddExtent = false;
                 if (!string.IsNullOrEmpty(tableDesc))
                 {
-                    script += "exec sp_addextendedproperty N'MS_Description', N'" + tableDesc + "', N'User', N'dbo', N'Table', N'" + sTableName + "'\n";
+                    script += "exec sp_addextendedproperty N'MS_Description', N'" + tableDesc.Replace("'", "''") + "', N'User', N'dbo', N'Table', N'" + sTableName + "'\n";
                     bAddExtent = true;
                 }
                 foreach (DataRow dr in dtTable.Rows)
@@ -1923,10 +1940,10 @@ namespace TSQL2PLSQL
             prv_Text_ptr.Direction = ParameterDirection.Output;
             prv_sqlCommand.CommandType = CommandType.Text;
 
-            // The pointer query runs before StartTransaction. If a reader is open,
-            // StartTransaction closes it; if no transaction was active, the first command was not
-            // enlisted.
+            // StartTransaction closes an open reader, and the pointer command is enlisted in the
+            // transaction it opens.
             StartTransaction();
+            prv_sqlCommand.Transaction = m_pTransaction;
             try
             {
                 prv_sqlCommand.ExecuteNonQuery();
@@ -1935,9 +1952,9 @@ namespace TSQL2PLSQL
 
                 prv_sqlCommand.Dispose();
                 // UPDATETEXT arguments are the table and column, the pointer, the insert offset, a
-                // delete length of 0 and the data. Each call therefore inserts the block at
-                // @Offset without removing existing bytes.
-                prv_strSQL = string.Format("UpdateText {0}.{1} @Pointer @Offset 0 @Bytes", sTableName, sColumnName);
+                // delete length of NULL and the data. Each call therefore removes the bytes from
+                // @Offset to the end, the old value on the first call, and writes the block there.
+                prv_strSQL = string.Format("UpdateText {0}.{1} @Pointer @Offset NULL @Bytes", sTableName, sColumnName);
                 prv_sqlCommand = new SqlCommand(prv_strSQL, con);
                 prv_sqlCommand.CommandTimeout = m_iTimeOut;
                 if (m_bIsTransaction && m_pTransaction != null)
@@ -2032,9 +2049,10 @@ namespace TSQL2PLSQL
             {
                 m_sLastErrorMsg = e.Message;
                 m_bIsTransaction = false;
+                return false;
             }
             // Returns true when no transaction remains flagged, including when none was open.
-            // After a failed commit the flag is also cleared, so the result is true then too.
+            // A failed commit clears the flag too, but returns false.
             return !m_bIsTransaction;
         }
 
@@ -2056,8 +2074,7 @@ namespace TSQL2PLSQL
                 m_sLastErrorMsg = e.Message;
                 m_bIsTransaction = false;
             }
-            // As with commit, true means the flag is cleared, whether or not a rollback actually
-            // ran.
+            // True means the flag is cleared, whether or not a rollback actually ran.
             return !m_bIsTransaction;
         }
 

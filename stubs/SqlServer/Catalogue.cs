@@ -52,6 +52,10 @@ namespace SqlServer
         public int[] Identity;
         /// <summary>The default constraint's text, as "((0))".</summary>
         public string Default;
+        /// <summary>The CHECK constraint's text, as "([amount]>(0))".</summary>
+        public string Check;
+        /// <summary>The table and column a foreign key refers to, as "Customers (id)".</summary>
+        public string References;
         public string Description;
     }
 

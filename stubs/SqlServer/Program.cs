@@ -465,6 +465,14 @@ namespace SqlServer
                     identity.Add(c.Name, c.Identity[0], c.Identity[1], 0);
                 if (!string.IsNullOrEmpty(c.Default))
                     constraints.Add("DEFAULT on column " + c.Name, "DF_" + t.Name + "_" + c.Name, "(n/a)", "(n/a)", "(n/a)", "(n/a)", c.Default);
+                if (!string.IsNullOrEmpty(c.Check))
+                    constraints.Add("CHECK on column " + c.Name, "CK_" + t.Name + "_" + c.Name, "(n/a)", "(n/a)", "Enabled", "Is_For_Replication", c.Check);
+                if (!string.IsNullOrEmpty(c.References))
+                {
+                    // A foreign key takes two rows, the second holding only what it refers to.
+                    constraints.Add("FOREIGN KEY", "FK_" + t.Name + "_" + c.Name, "No Action", "No Action", "Enabled", "Is_For_Replication", c.Name);
+                    constraints.Add(" ", " ", " ", " ", " ", " ", "REFERENCES " + c.References);
+                }
             }
             sets.Add(columns);
             if (identity.Rows.Count == 0)

@@ -16,13 +16,14 @@ namespace TSQL2PLSQL.Tests
             }
         }
 
-        /// <summary>A stand-in with one login and one database, holding a table without indexes
-        /// and an encrypted procedure.</summary>
+        /// <summary>A stand-in with one login and one database, holding a table without indexes,
+        /// with a foreign key and a CHECK constraint, and an encrypted procedure.</summary>
         private static string StartServer()
         {
             string catalogue = Path.Combine(TestHost.NewConfig(), "catalogue.json");
             File.WriteAllText(catalogue, "{\"Logins\":{\"u\":\"p\"},\"Databases\":[{\"Name\":\"db\"," +
-                "\"Tables\":[{\"Name\":\"t\",\"Columns\":[{\"Name\":\"n\",\"Type\":\"int\",\"Length\":4,\"Default\":\"((1))\"}]}]," +
+                "\"Tables\":[{\"Name\":\"t\",\"Description\":\"Bob's table\",\"Columns\":[{\"Name\":\"n\",\"Type\":\"int\",\"Length\":4,\"Default\":\"((1))\"}," +
+                "{\"Name\":\"o\",\"Type\":\"int\",\"Length\":4,\"Nullable\":true,\"References\":\"t (n)\",\"Check\":\"([o]>(0))\"}]}]," +
                 "\"Modules\":[{\"Name\":\"secret\",\"Type\":\"P\",\"Definition\":\"\"}]}]}");
             return "127.0.0.1," + TestHost.StartSqlServer(catalogue);
         }
@@ -50,11 +51,14 @@ namespace TSQL2PLSQL.Tests
             {
                 Assert.True(db.DBLogin(server, "u", "p"));
                 Assert.True(db.ChangeCurrentDatabae("db"));
+                ConfigHelper.Config.ConvertPara.IncludePropertyDDL = true;
                 Assert.Equal("对象'secret'文本SQL脚本已加密！", db.GetDBNotTableScript("secret", "procedure", false));
                 Assert.Equal("对象'none'不存在！", db.GetDBNotTableScript("none", "procedure", false));
                 Assert.Equal("The object 'none' does not exist in database 'db' or is invalid for this operation.", db.GetDBTableScript("none", false));
                 string table = db.GetDBTableScript("t", false);
                 Assert.Matches(@"\tn\s+int\s+NOT NULL\s+default 1,", table);
+                Assert.Matches(@"\to\s+int\s+NULL\s+,", table);
+                Assert.Contains("N'MS_Description', N'Bob''s table', N'User'", table);
                 Assert.DoesNotContain("INDEX", table);
             }
         }
