@@ -79,7 +79,7 @@ namespace TSQL2PLSQL
                 Config.DBLoginUserPassword = ConfigHelper.Decrypt(ConfigHelper.Config.DBLoginUserPassword);
                 Config.ConvertPara.UserPassword = ConfigHelper.Decrypt(ConfigHelper.Config.ConvertPara.UserPassword);
             }
-            else
+            else if (Config == null || bReLoad)
             {
                 //赋初值
                 Config = new ConfigHelper();
@@ -98,11 +98,15 @@ namespace TSQL2PLSQL
             {
                 File.Delete(sFileName);
             }
+            string sDBLoginUserPassword = Config.DBLoginUserPassword, sUserPassword = Config.ConvertPara.UserPassword;
             Config.DBLoginUserPassword = ConfigHelper.Encrypt(ConfigHelper.Config.DBLoginUserPassword);
             Config.ConvertPara.UserPassword = ConfigHelper.Encrypt(ConfigHelper.Config.ConvertPara.UserPassword);
             string sData;
             JavaScriptSerializer jss = new JavaScriptSerializer() { MaxJsonLength = int.MaxValue };
             sData = jss.Serialize(Config);
+            //内存中的配置保留明文密码
+            Config.DBLoginUserPassword = sDBLoginUserPassword;
+            Config.ConvertPara.UserPassword = sUserPassword;
             File.WriteAllText(sFileName, sData);
         }
 

@@ -310,10 +310,18 @@ namespace TSQL2PLSQL
                 }
                 else if (sDateTime.Length < 12)
                 {
-                    // Shorter inputs are taken as month-day and given the current year, e.g.
-                    // "03-05" becomes "2024-03-05" in 2024.
-                    sDateTime = DateTime.Now.ToString("yyyy-") + sDateTime;
-                    dt = Convert.ToDateTime(sDateTime);
+                    // yy-mm-dd gets the century "20". mm-dd gets the current year and dd the current
+                    // year and month, and a date already past moves to the next year, e.g. "03-05"
+                    // becomes "2024-03-05" on March 1, 2024 and "2025-03-05" on March 6, 2024.
+                    int iParts = sDateTime.Split('-').Length;
+                    if (iParts == 3)
+                        dt = Convert.ToDateTime("20" + sDateTime);
+                    else
+                    {
+                        dt = Convert.ToDateTime(DateTime.Now.ToString(iParts == 2 ? "yyyy-" : "yyyy-MM-") + sDateTime);
+                        if (dt < DateTime.Today)
+                            dt = dt.AddYears(1);
+                    }
                 }
                 else if (sDateTime.Contains("h"))
                 {
@@ -679,7 +687,7 @@ namespace TSQL2PLSQL
             {
                 sDiff = string.Format("{0}天以前", (int)ts.Days);
             }
-            else if (ts.Days > 0 && ts.Hours > 0)
+            else if (ts.Days > 0)
             {
                 sDiff = string.Format("{0}天{1}小时以前", (int)ts.Days, ts.Hours);
             }
@@ -721,9 +729,11 @@ namespace TSQL2PLSQL
             }
             else
             {
-                // Versions with different part counts are ordered by count alone, so "1.0" is less
-                // than "0.0.1"; equal counts compare part by part with non-numeric parts as 0.
-                return sRtn1.Length - sRtn2.Length;
+                // The shorter version gets ".0" parts until the counts match, so "1.0" is greater
+                // than "0.0.1"; parts compare one by one with non-numeric parts as 0.
+                if (sRtn1.Length < sRtn2.Length)
+                    return CompareFileVersion(sFileVer1 + ".0", sFileVer2);
+                return CompareFileVersion(sFileVer1, sFileVer2 + ".0");
             }
         }
         #endregion
@@ -814,10 +824,10 @@ namespace TSQL2PLSQL
                 return Encoding.UTF8;
             }
 
-            // UTF-16 LE
+            // UTF-16 LE, or UTF-32 LE when two zero bytes follow the mark
             if (bom[0] == 0xFF && bom[1] == 0xFE)
             {
-                return Encoding.Unicode;
+                return bom[2] == 0x00 && bom[3] == 0x00 ? Encoding.UTF32 : Encoding.Unicode;
             }
 
             // UTF-16 BE
@@ -826,10 +836,10 @@ namespace TSQL2PLSQL
                 return Encoding.BigEndianUnicode;
             }
 
-            // UTF-32
+            // UTF-32 BE
             if (bom[0] == 0x00 && bom[1] == 0x00 && bom[2] == 0xFE && bom[3] == 0xFF)
             {
-                return Encoding.UTF32;
+                return new UTF32Encoding(true, true);
             }
 
             // 默认返回系统默认编码

@@ -57,6 +57,8 @@ namespace TSQL2PLSQL.Tests
             ConfigHelper.Config.ScriptImportIncludeSubFloder = true;
 
             ConfigHelper.SaveToFile(file);
+            Assert.Equal("DbSecret2", ConfigHelper.Config.DBLoginUserPassword);
+            ConfigHelper.SaveToFile(file);
             string text = File.ReadAllText(file);
             Assert.DoesNotContain("Secret1", text);
             Assert.DoesNotContain("DbSecret2", text);
@@ -70,6 +72,10 @@ namespace TSQL2PLSQL.Tests
             Assert.Equal(14330, ConfigHelper.Config.DBServerPort);
             Assert.Equal("/tmp/in", ConfigHelper.Config.ScriptImportFloder);
             Assert.True(ConfigHelper.Config.ScriptImportIncludeSubFloder);
+
+            ConfigHelper.Config.ScriptImportFloder = "/tmp/other";
+            ConfigHelper.LoadFormFile(file);
+            Assert.Equal("/tmp/other", ConfigHelper.Config.ScriptImportFloder);
         }
     }
 }

@@ -28,6 +28,8 @@ namespace TSQL2PLSQL.Tests
             Assert.Equal(new DateTime(2024, 3, 5), Tools.GetDateTime("2024/03/05"));
             Assert.Equal(new DateTime(2024, 3, 5), Tools.GetDateTime("20240305"));
             Assert.True((DateTime.Now - Tools.GetDateTime("2024-13-05")).TotalMinutes < 1);
+            Assert.Equal(new DateTime(2024, 3, 5), Tools.ShortStringToDateTime("24-03-05"));
+            Assert.True(Tools.ShortStringToDateTime(DateTime.Today.AddDays(-1).ToString("MM-dd")) > DateTime.Today);
 
             DateTime today = DateTime.Today;
             Assert.Equal("Y5", Tools.BirthdayToAge(today.AddYears(-5).ToString("yyyy-MM-dd")));
@@ -71,7 +73,7 @@ namespace TSQL2PLSQL.Tests
 
             Assert.True(Tools.CompareFileVersion("1.2.3", "1.2.10") < 0);
             Assert.Equal(0, Tools.CompareFileVersion("1,2,3", "1.2.3"));
-            Assert.True(Tools.CompareFileVersion("1.0", "0.0.1") < 0);
+            Assert.True(Tools.CompareFileVersion("1.0", "0.0.1") > 0);
 
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "select 1", new UTF8Encoding(true));
