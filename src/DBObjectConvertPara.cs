@@ -86,10 +86,10 @@ namespace TSQL2PLSQL
                     sRet = string.IsNullOrEmpty(SchemaName) ? sObjectName : "\"" + SchemaName + "\"." + sObjectName;
                 }
             }
-            else if (DBNameToSchemaName != null)
+            else
             {
                 string newObjectName = parts[0];
-                if (DBNameToSchemaName.ContainsKey(newObjectName))
+                if (DBNameToSchemaName != null && DBNameToSchemaName.ContainsKey(newObjectName))
                 {
                     newObjectName = DBNameToSchemaName[parts[0]].Trim();
                 }
@@ -121,7 +121,7 @@ namespace TSQL2PLSQL
                 var subParts = pp.Split('=');
                 if(subParts.Length >= 2)
                 {
-                    DBNameToSchemaName.Add(subParts[0].Trim(), subParts[1].Trim());
+                    DBNameToSchemaName[subParts[0].Trim()] = subParts[1].Trim();
                 }
             }
         }

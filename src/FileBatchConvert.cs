@@ -89,8 +89,18 @@ namespace TSQL2PLSQL
             foreach (string sFile in m_Files)
             {
                 m_pack.ConvertSuccessed = false;
-                var encoding = Tools.DetectFileEncoding(sFile);
-                m_pack.SQLScriptContext = File.ReadAllText(sFile, encoding);
+                Encoding encoding;
+                try
+                {
+                    encoding = Tools.DetectFileEncoding(sFile);
+                    m_pack.SQLScriptContext = File.ReadAllText(sFile, encoding);
+                }
+                catch (Exception exRead)
+                {
+                    nFailedConvertFiles++;
+                    WriteLog("文件 " + sFile + " 读取失败:\n" + exRead.Message, Color.Red);
+                    continue;
+                }
                 if (ConvertScriptFile(ref m_pack) == true)
                 {
                     nConvertFiles++;

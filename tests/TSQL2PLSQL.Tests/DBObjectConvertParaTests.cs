@@ -21,6 +21,7 @@ namespace TSQL2PLSQL.Tests
             Assert.Equal("HR.T1", para.GetSchemaObjectName("T1"));
             para.ToDBType = DBTYPE.ForOracle;
             Assert.Equal("\"HR\".T1", para.GetSchemaObjectName("T1"));
+            Assert.Equal("\"sales\".T1", para.GetSchemaObjectName("sales.T1"));
 
             para.ParserDBNameToSchemaNamePara("sales=S1;");
             Assert.Equal("\"S1\".T1", para.GetSchemaObjectName("sales.T1"));

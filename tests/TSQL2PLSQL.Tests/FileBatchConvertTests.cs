@@ -58,6 +58,27 @@ namespace TSQL2PLSQL.Tests
         }
 
         [Fact]
+        public void FileRemovedBeforeItIsReadIsFailedAndTheBatchGoesOn()
+        {
+            string dir = WriteSource(Encoding.UTF8);
+            File.WriteAllText(Path.Combine(dir, "in", "b.sql"), "select 1\n");
+            ConfigHelper.Config.ServerUrl = TestHost.StubUrl;
+            using (FrmMain frm = new FrmMain())
+            {
+                frm.Show();
+                FileBatchConvert convert = new FileBatchConvert(frm, new HTTPScriptPack() { ConvertPara = ConfigHelper.Config.ConvertPara });
+                Assert.Equal(2, convert.CheckEnabledExec(Path.Combine(dir, "in"), "sql", false, Path.Combine(dir, "out"), "txt"));
+                File.Delete(Path.Combine(dir, "in", "a.sql"));
+                convert.Start();
+                RichTextBox log = TestHost.Find<RichTextBox>(frm, "rtbLog");
+                TestHost.PumpUntil(() => log.Text.Contains("总费用"));
+                Assert.Contains("a.sql 读取失败:", log.Text);
+                Assert.Contains("本次共转换成功 1 文件，转换失败 1 个文件.", log.Text);
+                Assert.True(File.Exists(Path.Combine(dir, "out", "b.txt")));
+            }
+        }
+
+        [Fact]
         public void OutputEncodingFollowsUTF8Format()
         {
             string dir = WriteSource(Encoding.Unicode);
