@@ -69,7 +69,7 @@ namespace TSQL2PLSQL
         /// 加载配置文件
         /// </summary>
         /// <param name="sFileName"></param>
-        public static void LoadFormFile(string sFileName, bool bReLoad = false)
+        public static void LoadFromFile(string sFileName, bool bReLoad = false)
         {
             if (File.Exists(sFileName) && (Config == null || bReLoad))
             {

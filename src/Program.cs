@@ -19,7 +19,7 @@ namespace TSQL2PLSQL
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            ConfigHelper.LoadFormFile(ConfigFile);
+            ConfigHelper.LoadFromFile(ConfigFile);
             Application.Run(new FrmMain());
         }
     }

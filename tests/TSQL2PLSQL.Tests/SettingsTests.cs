@@ -63,7 +63,7 @@ namespace TSQL2PLSQL.Tests
             Assert.DoesNotContain("Secret1", text);
             Assert.DoesNotContain("DbSecret2", text);
 
-            ConfigHelper.LoadFormFile(file, true);
+            ConfigHelper.LoadFromFile(file, true);
             Assert.Equal("user1", ConfigHelper.Config.ConvertPara.UserName);
             Assert.Equal("转换Secret1", ConfigHelper.Config.ConvertPara.UserPassword);
             Assert.Equal(DBTYPE.ForKingBase, ConfigHelper.Config.ConvertPara.ToDBType);
@@ -74,7 +74,7 @@ namespace TSQL2PLSQL.Tests
             Assert.True(ConfigHelper.Config.ScriptImportIncludeSubFloder);
 
             ConfigHelper.Config.ScriptImportFloder = "/tmp/other";
-            ConfigHelper.LoadFormFile(file);
+            ConfigHelper.LoadFromFile(file);
             Assert.Equal("/tmp/other", ConfigHelper.Config.ScriptImportFloder);
         }
     }

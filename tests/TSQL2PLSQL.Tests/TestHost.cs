@@ -81,7 +81,7 @@ namespace TSQL2PLSQL.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "tsql2plsql-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            ConfigHelper.LoadFormFile(Path.Combine(dir, "TSQL2PLSQL.json"), true);
+            ConfigHelper.LoadFromFile(Path.Combine(dir, "TSQL2PLSQL.json"), true);
             return dir;
         }
 
