@@ -32,7 +32,7 @@ namespace TSQL2PLSQL
         /// </summary>
         private List<PROC_PARA> m_ReqParams;
 
-        private string m_sDBName = "";
+        private string m_sServerName = "";
         private string m_sDBUser = "";
         private string m_sDBPassword = "";
         /// <summary>
@@ -61,7 +61,7 @@ namespace TSQL2PLSQL
 
         public string GetConnectStatus()
         {
-            return m_sDBName;
+            return m_sServerName;
         }
 
         /// <summary>
@@ -1127,7 +1127,7 @@ namespace TSQL2PLSQL
                 return false;
             }
 
-            m_sDBName = sServerName;
+            m_sServerName = sServerName;
             m_sDBUser = sServerUser;
             m_sDBPassword = sServerPwd;
             m_sDataBaseName = sDataBaseName;
@@ -1143,7 +1143,7 @@ namespace TSQL2PLSQL
             // The connect timeout is fixed at 10 seconds here. m_iTimeOut applies only to command
             // execution.
             String strCon = string.Format("Server={0};Database={1};User Id={2};pwd={3};Connection Timeout=10",
-                                        m_sDBName, m_sDataBaseName, m_sDBUser, m_sDBPassword);
+                                        m_sServerName, m_sDataBaseName, m_sDBUser, m_sDBPassword);
             con = new SqlConnection(strCon);
 
             // 建立与数据库的连接
@@ -1188,7 +1188,7 @@ namespace TSQL2PLSQL
             if (con.State != ConnectionState.Closed)
                 return true;
 
-            return DBLogin(m_sDBName, m_sDBUser, m_sDBPassword, m_sDataBaseName);
+            return DBLogin(m_sServerName, m_sDBUser, m_sDBPassword, m_sDataBaseName);
         }
 
         // 改变当前数据库
