@@ -1192,7 +1192,7 @@ namespace TSQL2PLSQL
         }
 
         // 改变当前数据库
-        public bool ChangeCurrentDatabae(string sdbname)
+        public bool ChangeCurrentDatabase(string sdbname)
         {
             if (string.IsNullOrEmpty(sdbname))
                 return false;
@@ -1850,7 +1850,7 @@ namespace TSQL2PLSQL
         }
 
         //得到数据库T-SQL脚本
-        public string GetDBNotTableScript(string sObjectName, string sObjetType, bool bShowError = true)
+        public string GetDBNotTableScript(string sObjectName, string sObjectType, bool bShowError = true)
         {
             string sql = "select definition from " + m_sDataBaseName + ".sys.sql_modules where object_id = object_id('" + (sObjectName ?? "").Replace("'", "''") + "')";
 
@@ -1867,7 +1867,7 @@ namespace TSQL2PLSQL
             }
 
             string script = "if exists(select * from " + m_sDataBaseName + ".sys.sysobjects where name='" + sObjectName + "')\n" +
-                            "   drop " + sObjetType + " " + sObjectName + "\n" +
+                            "   drop " + sObjectType + " " + sObjectName + "\n" +
                             "go\n\n";
             string sql_msg;
             if (FetchResult() > 0)

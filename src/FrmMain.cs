@@ -139,7 +139,7 @@ namespace TSQL2PLSQL
         {
             clbObjects.Items.Clear();
             m_ObjectTypes.Clear();
-            if (!m_DBLink.ChangeCurrentDatabae(cbDatabase.Text))
+            if (!m_DBLink.ChangeCurrentDatabase(cbDatabase.Text))
             {
                 ShowLog(Color.Red, m_DBLink.GetLastErrorMessage());
                 return;

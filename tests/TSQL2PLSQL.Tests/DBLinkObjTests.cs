@@ -37,7 +37,7 @@ namespace TSQL2PLSQL.Tests
                 Assert.False(db.DBLogin(server, "u", "wrong"));
                 Assert.Contains("Login failed for user 'u'.", db.GetLastErrorMessage());
                 Assert.True(db.DBLogin(server, "u", "p"));
-                Assert.False(db.ChangeCurrentDatabae("nodb"));
+                Assert.False(db.ChangeCurrentDatabase("nodb"));
                 Assert.Equal("Database 'nodb' does not exist. Make sure that the name is entered correctly.", db.GetLastErrorMessage());
                 Assert.Equal("master", db.m_sDataBaseName);
             }
@@ -50,7 +50,7 @@ namespace TSQL2PLSQL.Tests
             using (DBLinkObj db = new DBLinkObj())
             {
                 Assert.True(db.DBLogin(server, "u", "p"));
-                Assert.True(db.ChangeCurrentDatabae("db"));
+                Assert.True(db.ChangeCurrentDatabase("db"));
                 ConfigHelper.Config.ConvertPara.IncludePropertyDDL = true;
                 Assert.Equal("对象'secret'文本SQL脚本已加密！", db.GetDBNotTableScript("secret", "procedure", false));
                 Assert.Equal("对象'none'不存在！", db.GetDBNotTableScript("none", "procedure", false));
@@ -71,7 +71,7 @@ namespace TSQL2PLSQL.Tests
                 Assert.Equal(-10, db.ExecSQL("select 1"));
                 Assert.Equal("没有连接到数据库服务器！", db.GetLastErrorMessage());
                 Assert.Equal(-10, db.ExecSQLScript("select 1"));
-                Assert.False(db.ChangeCurrentDatabae("master"));
+                Assert.False(db.ChangeCurrentDatabase("master"));
             }
         }
 
