@@ -668,28 +668,28 @@ namespace TSQL2PLSQL
             {
                 // Months are approximated as 30.5 days within the year remainder, e.g. 2000 days
                 // is 5 years and 13 months is never reached because 175/30.5 gives 5.
-                sDiff = string.Format("{0}年{1}个月以前", (int)ts.Days / 365, (int)(ts.Days % 365 / 30.5F));
+                sDiff = string.Format("{0}年{1}个月以前", ts.Days / 365, (int)(ts.Days % 365 / 30.5F));
             }
             else if (ts.Days > 365 && (ts.Days % 365) > 30)
             {
-                sDiff = string.Format("{0}年{1}个月以前", (int)ts.Days / 365, (int)(ts.Days % 365 / 30.5F));
+                sDiff = string.Format("{0}年{1}个月以前", ts.Days / 365, (int)(ts.Days % 365 / 30.5F));
             }
             else if (ts.Days > 365)
             {
-                sDiff = string.Format("{0}年{1}天以前", (int)ts.Days / 365, ts.Days % 365);
+                sDiff = string.Format("{0}年{1}天以前", ts.Days / 365, ts.Days % 365);
             }
             else if (ts.Days > 61)
             {
                 // Here months count as whole 30-day blocks, e.g. 100 days gives "3个月10天以前".
-                sDiff = string.Format("{0}个月{1}天以前", (int)ts.Days / 30, ts.Days % 30);
+                sDiff = string.Format("{0}个月{1}天以前", ts.Days / 30, ts.Days % 30);
             }
             else if (ts.Days > 2)
             {
-                sDiff = string.Format("{0}天以前", (int)ts.Days);
+                sDiff = string.Format("{0}天以前", ts.Days);
             }
             else if (ts.Days > 0)
             {
-                sDiff = string.Format("{0}天{1}小时以前", (int)ts.Days, ts.Hours);
+                sDiff = string.Format("{0}天{1}小时以前", ts.Days, ts.Hours);
             }
             else if (ts.Hours > 0)
             {
