@@ -43,7 +43,7 @@ namespace TSQL2PLSQL
 
         #region 数据转换
 
-        public static bool IsNumberic(object sText)
+        public static bool IsNumeric(object sText)
         {
             try
             {
@@ -360,7 +360,7 @@ namespace TSQL2PLSQL
                 // An 18-character number ending in "H" is accepted without computing any checksum.
                 if (sIDCard.Substring(17) == "H") return true;//港澳台回乡证是18位的，最后位不是校验位
 
-                byte[] iWight = { 7, 9, 10, 5, 8, 4, 2, 1, 6, 3, 7, 9, 10, 5, 8, 4, 2 };
+                byte[] iWeight = { 7, 9, 10, 5, 8, 4, 2, 1, 6, 3, 7, 9, 10, 5, 8, 4, 2 };
                 // Remainder-indexed check characters; 88 is the byte value of 'X', so index 2
                 // means the last character must be 'X'.
                 byte[] iV = { 1, 0, 88, 9, 8, 7, 6, 5, 4, 3, 2 };
@@ -372,7 +372,7 @@ namespace TSQL2PLSQL
 
                 for (int i = 0; i < 17; i++)
                 {
-                    iSum += (bytes[i] - 48) * iWight[i];
+                    iSum += (bytes[i] - 48) * iWeight[i];
                 }
 
                 // The sum of non-negative digit products keeps iM in 0..10, so it always indexes
@@ -405,7 +405,7 @@ namespace TSQL2PLSQL
         {
             if (sIDCard.Length == 15)//检查长度及校验码
             {
-                byte[] iWight = { 7, 9, 10, 5, 8, 4, 2, 1, 6, 3, 7, 9, 10, 5, 8, 4, 2 };
+                byte[] iWeight = { 7, 9, 10, 5, 8, 4, 2, 1, 6, 3, 7, 9, 10, 5, 8, 4, 2 };
                 byte[] iV = { 1, 0, 88, 9, 8, 7, 6, 5, 4, 3, 2 };
 
                 // Inserting "19" widens the two-digit birth year, so 15 characters become 17 and
@@ -415,7 +415,7 @@ namespace TSQL2PLSQL
                 int iSum = 0;
                 for (int i = 0; i < 17; i++)
                 {
-                    iSum += (bytes[i] - 48) * iWight[i];
+                    iSum += (bytes[i] - 48) * iWeight[i];
                 }
 
                 int iM = iSum % 11;
